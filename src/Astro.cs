@@ -117,12 +117,11 @@ public class Astro : MonoBehaviour
         // Falling to y = -10 or below respawns the astronaut, as a backup for a missing kill zone.
         if (height <= -10)
         {
-            rigidBody.velocity = Vector3.zero;
+            velocity = Vector3.zero;
             rigidBody.MovePosition(currentSpawn);
             sfxSource.PlayOneShot(hurtSound, hurtSoundVolume);
         }
-        // This write happens after the respawn reset, so the zeroed velocity is replaced by the
-        // input velocity the same frame.
+        // After a fall the velocity written here is zero, so the astronaut reaches the spawn still.
         rigidBody.velocity = velocity; //Set the velocity of the rigid body to velocity above
 
         Vector3 extraGravity;

@@ -40,10 +40,10 @@ public class PauseMenuHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// timeScale is not reset here, so a load from the pause menu keeps the game at 0 until
-    /// something sets it.
+    /// timeScale goes back to 1, so the next game does not start paused.
     /// </summary>
     public void LoadMenu() {
+        Time.timeScale = 1;
         SceneManager.LoadScene(menuName);
     }
 }

@@ -55,7 +55,7 @@ public class GameTests
         Assert.Contains("astronaut at (0, 0), velocity (0, 0)", lines[^1]);
         Assert.Equal("[sound] Astronaut: Hurt", lines[^2]);
         Assert.Contains("astronaut at (0, 0)", Last(Game + "; place Astronaut 3 -7; touch KillZone"));
-        Assert.Contains("astronaut at (0, 0)", Last(Game + "; Jump 1; frames; place Astronaut 3 -10; frames"));
+        Assert.Contains("astronaut at (0, 0), velocity (0, 0)", Last(Game + "; Jump 1; frames; place Astronaut 3 -10; frames"));
         Assert.Contains("astronaut at (3, -9.9)", Last(Game + "; place Astronaut 3 -9.9; frames"));
     }
 
@@ -101,6 +101,9 @@ public class GameTests
         Assert.Contains("time scale 1, pause panel hidden", Last(Game + "; Cancel 1; frames; Cancel 0; frames; Cancel 1; frames"));
         Assert.Contains("time scale 1, pause panel hidden", Last(Game + "; Cancel 1; frames; click ResumeGame"));
         Assert.StartsWith("MainMenu: ", Last(Game + "; Cancel 1; frames; click LoadMenu"));
+        // A new game after the pause menu's Main Menu runs.
+        Assert.Contains("tutorial 0.5, return 0, checkpoint 0 | alien at (9, 0), facing left | time scale 1, pause panel hidden",
+            Last(Game + "; Cancel 1; frames; Cancel 0; click LoadMenu; " + Game + "; frames 30"));
     }
 
     [Fact]
