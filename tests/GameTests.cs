@@ -41,8 +41,8 @@ public class GameTests
     {
         Assert.Contains("velocity (-5, 0), facing left, jumping False, walking sound True", Last(Game + "; Horizontal -1; frames"));
         Assert.Contains("velocity (0, 0), facing left, jumping False, walking sound False", Last(Game + "; Horizontal -1; frames; Horizontal 0; frames"));
-        // Held, or pressed again in the air, Jump adds nothing; touching Ground allows the next.
-        Assert.Contains("velocity (0, 8), facing right, jumping True", Last(Game + "; Jump 1; frames 2; Jump 0; frames; Jump 1; frames"));
+        // Pressed again in the air, or held on landing, Jump adds nothing; a new press after Ground does.
+        Assert.Contains("velocity (0, 8), facing right, jumping False", Last(Game + "; Jump 1; frames; Jump 0; frames; Jump 1; frames; touch Ground; frames"));
         string[] lines = Play(Game + "; Jump 1; frames; touch Ground; Jump 0; frames; Jump 1; frames");
         Assert.Contains("velocity (0, 16), facing right, jumping True", lines[^1]);
         Assert.Equal(2, lines.Count(line => line == "[sound] Astronaut: Jump"));
