@@ -36,6 +36,9 @@ public static class Host
         Console.WriteLine(Apply(words) ?? State());
     }
 
+    // The methods that a button can call: the script's own public ones.
+    const BindingFlags Button = BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly;
+
     static string Apply(string[] words)
     {
         switch (words.FirstOrDefault())
@@ -54,10 +57,10 @@ public static class Host
                 return null;
             case "click" when words.Length == 2:
                 // A UI button: the public method of that name on the scene's script that has it.
-                MonoBehaviour script = SceneManager.objects.Select(o => o.GetComponent<MonoBehaviour>()).FirstOrDefault(s => s?.GetType().GetMethod(words[1]) != null);
+                MonoBehaviour script = SceneManager.objects.Select(o => o.GetComponent<MonoBehaviour>()).FirstOrDefault(s => s?.GetType().GetMethod(words[1], Button) != null);
                 if (script == null)
                     return "error: no button here calls " + words[1];
-                script.GetType().GetMethod(words[1]).Invoke(script, null);
+                script.GetType().GetMethod(words[1], Button).Invoke(script, null);
                 SceneManager.EndFrame();
                 return null;
             case "touch" when words.Length == 2:
