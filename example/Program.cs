@@ -92,7 +92,7 @@ public static class Host
         return null;
     }
 
-    public static string State()
+    static string State()
     {
         switch (SceneManager.sceneName)
         {
