@@ -58,7 +58,8 @@ public class ShipRepair : MonoBehaviour
     {
         float input = Input.GetAxisRaw("Submit");
         // Debounce means holding Submit advances only one stage; it resets once the axis reads 0.
-        if(input > 0 && !debounce && playerTouching && player.partsCounter >= 7) {
+        // While the game is paused (timeScale 0) a press advances nothing.
+        if(input > 0 && !debounce && playerTouching && player.partsCounter >= 7 && Time.timeScale > 0) {
             debounce = true;
             repairStage++;
             if (repairStage < repairStages.Length - 1) {
