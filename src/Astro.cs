@@ -124,9 +124,7 @@ public class Astro : MonoBehaviour
         // After a fall the velocity written here is zero, so the astronaut reaches the spawn still.
         rigidBody.velocity = velocity; //Set the velocity of the rigid body to velocity above
 
-        Vector3 extraGravity;
-        extraGravity = transform.position;
-        transform.position = extraGravity;
+        transform.position = transform.position;
 
 
         // Speed includes vertical velocity, so falling also drives the walk animation.
